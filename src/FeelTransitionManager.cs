@@ -55,7 +55,7 @@ public class FeelTransitionManager : MonoBehaviour
 		}
 	}
 	
-	public static void StartTransitionThroughTime (float time, Transitionable[] transitionables)
+	public static void StartTransitionThroughTime (float time, params Transitionable[] transitionables)
 	{
 		Debug.Log ("Time Transition");
 		singleton.transitionTimer = new MELLARIATimer(time);

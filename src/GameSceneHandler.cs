@@ -27,16 +27,16 @@ public class GameSceneHandler : BaseBehaviour {
 		currentScene = scenes[0];
 
 		sceneFunctions = new VoidDelegate[15];
-		sceneFunctions[(int)GameScene.FirstDay] = School1;
-		sceneFunctions[(int)GameScene.Bedroom] = BedRoomChat;
-		sceneFunctions[(int)GameScene.Nervous] = NervousWalk;
-		sceneFunctions[(int)GameScene.Cemetery] = CemeteryKiss;
-		sceneFunctions[(int)GameScene.Elated] = ElatedWalk;
-		sceneFunctions[(int)GameScene.Bored1] = BoredWalk1;
-		sceneFunctions[(int)GameScene.Bored2] = BoredWalk2;
-		sceneFunctions[(int)GameScene.Dread] = DreadWalk;
-        sceneFunctions[(int)GameScene.Relief] = ReliefWalk;
-		sceneFunctions[(int)GameScene.End] = End;
+		sceneFunctions[(int)GameScene.SchoolMeeting] = School1;
+		sceneFunctions[(int)GameScene.BedroomPhoneChat] = BedRoomChat;
+		sceneFunctions[(int)GameScene.NervousWalkToSchool] = NervousWalk;
+		sceneFunctions[(int)GameScene.CemeteryKiss] = CemeteryKiss;
+		sceneFunctions[(int)GameScene.ElatedWalkHome] = ElatedWalk;
+		sceneFunctions[(int)GameScene.BoredWalkToSchool] = BoredWalk1;
+		sceneFunctions[(int)GameScene.BoredWalkHome] = BoredWalk2;
+		sceneFunctions[(int)GameScene.DreadWalkToSchool] = DreadWalk;
+        sceneFunctions[(int)GameScene.ReliefWalkHome] = ReliefWalk;
+		sceneFunctions[(int)GameScene.TheEnd] = End;
 
 		leafMat.color = new Color(leafMat.color.r, leafMat.color.g, leafMat.color.b, 0f);
 

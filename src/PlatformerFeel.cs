@@ -27,12 +27,12 @@ public class PlatformerFeel
 	
 	public bool canJump = true;
 	
-	public float WalkAttack (float t)
+	public virtual float WalkAttack (float t)
 	{
 		return walkAttackCurve.Evaluate(t);
 	}
 	
-	public float WalkRelease (float t)
+	public virtual float WalkRelease (float t)
 	{
 		return walkReleaseCurve.Evaluate(t);
 	}

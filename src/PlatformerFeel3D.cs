@@ -33,22 +33,22 @@ public class PlatformerFeel3D
 	public MELLARIATimer turnReleaseTimer;
 	public AnimationCurve turnReleaseCurve;
 	
-	public float WalkAttack (float t)
+	public virtual float WalkAttack (float t)
 	{
 		return walkAttackCurve.Evaluate(t);
 	}
 	
-	public float WalkRelease (float t)
+	public virtual float WalkRelease (float t)
 	{
 		return walkReleaseCurve.Evaluate(t);
 	}
 
-	public float TurnAttack (float t)
+	public virtual float TurnAttack (float t)
 	{
 		return turnAttackCurve.Evaluate(t);
 	}
 	
-	public float TurnRelease (float t)
+	public virtual float TurnRelease (float t)
 	{
 		return turnReleaseCurve.Evaluate(t);
 	}

@@ -35,12 +35,12 @@ public class PlatformerTransitionFeel : PlatformerFeel
 	public AnimationCurve walkAttackCurve2;
 	public AnimationCurve walkReleaseCurve2;
 	
-	new public float WalkAttack (float t)
+	public override float WalkAttack (float t)
 	{
 		return Mathf.Lerp(walkAttackCurve.Evaluate(t), walkAttackCurve2.Evaluate(t), transitionFactor);
 	}
 	
-	new public float WalkRelease (float t)
+	public override float WalkRelease (float t)
 	{
 		return Mathf.Lerp(walkReleaseCurve.Evaluate(t), walkReleaseCurve2.Evaluate(t), transitionFactor);
 	}

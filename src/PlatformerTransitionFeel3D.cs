@@ -50,22 +50,22 @@ public class PlatformerTransitionFeel3D : PlatformerFeel3D
 	public AnimationCurve turnAttackCurve2;
 	public AnimationCurve turnReleaseCurve2;
 	
-	new public float WalkAttack (float t)
+	public override float WalkAttack (float t)
 	{
 		return Mathf.Lerp(walkAttackCurve.Evaluate(t), walkAttackCurve2.Evaluate(t), transitionFactor);
 	}
 	
-	new public float WalkRelease (float t)
+	public override float WalkRelease (float t)
 	{
 		return Mathf.Lerp(walkReleaseCurve.Evaluate(t), walkReleaseCurve2.Evaluate(t), transitionFactor);
 	}
 
-	new public float TurnAttack (float t)
+	public override float TurnAttack (float t)
 	{
 		return Mathf.Lerp(turnAttackCurve.Evaluate(t), turnAttackCurve2.Evaluate(t), transitionFactor);
 	}
 
-	new public float TurnRelease (float t)
+	public override float TurnRelease (float t)
 	{
 		return Mathf.Lerp(turnReleaseCurve.Evaluate(t), turnReleaseCurve2.Evaluate(t), transitionFactor);
 	}
