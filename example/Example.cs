@@ -45,7 +45,7 @@ public static class Example
 			+ " y " + player.transform.position.y.ToString("0.00") + " " + player.stateMachine.currentState + (player.paused ? " paused" : "")
 			+ " | feel " + GameFeelManager.singleton.curFeel + " | palette " + PaletteManager.singleton.curPalette + " | music " + Playing();
 		Conversation talk = Conversation.Instance;
-		if (talk.inConversation || talk.mainLane.boxes.Count > 0)
+		if (talk.inConversation)
 		{
 			DialogueLane lane = talk.mainLane;
 			status += " | options: " + string.Join(" / ", lane.selectionBox.lines.Select((line, i) => (i == lane.selected ? "> " : "") + line.textMesh.text.Trim()));
@@ -223,6 +223,7 @@ public static class Example
 			Box(stage.stageEnter.gameObject, 1, 4, true).enabled = false;
 			stage.stageLeave = Make("stageLeave", root, 16, 1.5f).AddComponent<StageLeave>();
 			Box(stage.stageLeave.gameObject, 1, 4, true);
+			if (i == table.Length - 1) Box(Make("end of the road", root, 14, 5), 1, 10, false);
 			stage.blindSpot = Make("blindSpot", root, 18, 1.5f).transform;
 			stage.blindSpot.gameObject.AddComponent<BlindSpot>();
 			Box(stage.blindSpot.gameObject, 1, 4, true);
@@ -233,7 +234,7 @@ public static class Example
 			GameObject swap = Make("NervousnessSwap", root, 0, 0);
 			NervousnessPaletteSwap nervousness = swap.AddComponent<NervousnessPaletteSwap>();
 			nervousness.swapTimer = new MELLARIATimer(1.5f);
-			nervousness.waitTimer = new MELLARIATimer(3f, false);
+			nervousness.waitTimer = new MELLARIATimer(10f, false);
 			swap.SetActive(false);
 			foreach (string effects in new[] { "A_SpecialEffects_Root", "A_SpecialEffectsRoot" })
 			{
