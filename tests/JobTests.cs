@@ -130,7 +130,7 @@ public class JobTests
 		FeelTransitionManager.StartTransitionThroughTime(2, palettes);
 		World.Run(1);
 		Color now = palettes.materials[0].material.color;
-		Assert.Equal((from.r + to.r) / 2, now.r, 1);
+		Assert.InRange(now.r, (from.r + to.r) / 2 - 0.05f, (from.r + to.r) / 2 + 0.05f);
 		Assert.Equal(now, story.currentPlayer.mainCam.backgroundColor);
 		Assert.Equal(palettes.materials[1].material.color, story.currentPlayer.sprite.renderer.material.color);
 		World.Run(1.1f);

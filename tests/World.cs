@@ -38,11 +38,13 @@ public static class World
 	}
 
 	/// <summary>The example's scene, past the title screen: the boy stands in the first stage.</summary>
-	public static GameSceneHandler StartGame()
+	public static GameSceneHandler StartGame(Action<GameSceneHandler> setUp = null)
 	{
 		Reset();
+		Application.levelBuilder = level => Example.BuildScene();
 		Example.BuildScene();
 		Run(0.1f);
+		if (setUp != null) setUp(GameSceneHandler.Instance);
 		Input.SetAxis("Horizontal", 1);
 		Run(0.02f);
 		Input.SetAxis("Horizontal", 0);
@@ -51,9 +53,9 @@ public static class World
 	}
 
 	/// <summary>Walks the boy right from the start until the chat with the girl is on.</summary>
-	public static GameSceneHandler ToFirstChat()
+	public static GameSceneHandler ToFirstChat(Action<GameSceneHandler> setUp = null)
 	{
-		GameSceneHandler story = StartGame();
+		GameSceneHandler story = StartGame(setUp);
 		Input.SetAxis("Horizontal", 1);
 		RunUntil(() => Conversation.Instance.inConversation);
 		Input.SetAxis("Horizontal", 0);
