@@ -116,8 +116,8 @@ public class JobTests
 		Input.SetAxis("Horizontal", 0);
 		float delta = FeelTransitionManager.singleton.delta;
 		Assert.InRange(delta, 0.6f, 0.95f);
-		Assert.Equal(5 + 4 * delta, mover.transform.position.y, 3);
-		Assert.Equal((delta - 0.5f) / 0.5f, stars.renderer.material.GetColor("_TintColor").a, 3);
+		World.Near(5 + 4 * delta, mover.transform.position.y);
+		World.Near((delta - 0.5f) / 0.5f, stars.renderer.material.GetColor("_TintColor").a);
 	}
 
 	[Fact]
@@ -130,7 +130,7 @@ public class JobTests
 		FeelTransitionManager.StartTransitionThroughTime(2, palettes);
 		World.Run(1);
 		Color now = palettes.materials[0].material.color;
-		Assert.InRange(now.r, (from.r + to.r) / 2 - 0.05f, (from.r + to.r) / 2 + 0.05f);
+		World.Near((from.r + to.r) / 2, now.r, 0.05f);
 		Assert.Equal(now, story.currentPlayer.mainCam.backgroundColor);
 		Assert.Equal(palettes.materials[1].material.color, story.currentPlayer.sprite.renderer.material.color);
 		World.Run(1.1f);
@@ -167,10 +167,10 @@ public class JobTests
 		Assert.False(sky.stars.enableEmission);
 		sky.StartTransition(1, 2);
 		World.Run(1);
-		Assert.Equal(0.5f, sky.materials[0].material.color.r, 1);
+		World.Near(0.5f, sky.materials[0].material.color.r, 0.05f);
 		Assert.True(sky.stars.enableEmission);
 		World.Run(1.1f);
-		Assert.Equal(night.b, sky.materials[0].material.color.b, 3);
+		World.Near(night.b, sky.materials[0].material.color.b);
 		Assert.Equal(sky.materials[0].material.color, camera.backgroundColor);
 		sky.StartTransition(0.4f, 1);
 		World.Run(0.1f);

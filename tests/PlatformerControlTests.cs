@@ -11,7 +11,7 @@ public class PlatformerControlTests
 		Recorder.woken = 0;
 		World.Run(1);
 		Assert.Equal("GROUND", player.stateMachine.currentState);
-		Assert.Equal(0.5f, player.transform.position.y, 3);
+		World.Near(0.5f, player.transform.position.y);
 		Assert.Equal(player.land, player.audio.clip);
 		Assert.Equal(2, Recorder.woken); // the prefab and the landing's dust
 		float x = player.transform.position.x;

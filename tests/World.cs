@@ -62,6 +62,11 @@ public static class World
 		return story;
 	}
 
+	public static void Near(float expected, float actual, float within = 0.02f)
+	{
+		Assert.InRange(actual, expected - within, expected + within);
+	}
+
 	public static void Press(KeyCode key)
 	{
 		Input.PressKey(key);
