@@ -48,7 +48,7 @@ public static class World
 		Input.SetAxis("Horizontal", 1);
 		Run(0.02f);
 		Input.SetAxis("Horizontal", 0);
-		Run(1);
+		Run(1.2f);
 		return GameSceneHandler.Instance;
 	}
 
