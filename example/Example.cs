@@ -129,7 +129,7 @@ public static class Example
 		player.walkFrameTime = 0.15f;
 		player.directionModifier = 1;
 		player.stepDelayTimer = new MELLARIATimer(0.3f);
-		player.bumpDelayTimer = new MELLARIATimer(0.5f);
+		player.bumpDelayTimer = new MELLARIATimer(0.5f, false);
 		player.paletteIndex = character == "boy" ? 1 : 2;
 		return player;
 	}
