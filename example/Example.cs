@@ -94,6 +94,20 @@ public static class Example
 		};
 	}
 
+	/// <summary>The jukebox with its six tracks, silent at the start.</summary>
+	public static Jukebox MakeJukebox()
+	{
+		Jukebox jukebox = Make("jukebox", null, 0, 0).AddComponent<Jukebox>();
+		jukebox.bored = new AudioClip("bored", 40);
+		jukebox.elated = new AudioClip("elated", 45);
+		jukebox.excited_intro = new AudioClip("excited_intro", 8);
+		jukebox.excited = new AudioClip("excited", 50);
+		jukebox.nervous = new AudioClip("nervous", 42);
+		jukebox.sad = new AudioClip("sad", 55);
+		jukebox.currentMusic = Music.Silence;
+		return jukebox;
+	}
+
 	/// <summary>A character as the scene holds it: body, sprite, cameras, chat trigger, particles and sounds.</summary>
 	public static PlatformerControl MakePlayer(string character, float y, ParticleSystem dust)
 	{
@@ -150,14 +164,7 @@ public static class Example
 		titleScreen.firstPalette = PaletteManager.Palettes.SUMMER_NORMAL;
 		Make("title camera", title.transform, 0, 0).AddComponent<Camera>();
 
-		Jukebox jukebox = Make("jukebox", null, 0, 0).AddComponent<Jukebox>();
-		jukebox.bored = new AudioClip("bored", 40);
-		jukebox.elated = new AudioClip("elated", 45);
-		jukebox.excited_intro = new AudioClip("excited_intro", 8);
-		jukebox.excited = new AudioClip("excited", 50);
-		jukebox.nervous = new AudioClip("nervous", 42);
-		jukebox.sad = new AudioClip("sad", 55);
-		jukebox.currentMusic = Music.Silence;
+		MakeJukebox();
 
 		GameObject managers = Make("managers", null, 0, 0);
 		managers.AddComponent<FeelTransitionManager>();

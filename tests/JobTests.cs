@@ -180,14 +180,7 @@ public class JobTests
 	public static Jukebox MakeJukebox()
 	{
 		World.Reset();
-		Jukebox jukebox = World.Make("jukebox").AddComponent<Jukebox>();
-		jukebox.bored = new AudioClip("bored", 3);
-		jukebox.elated = new AudioClip("elated", 3);
-		jukebox.excited_intro = new AudioClip("excited_intro", 2);
-		jukebox.excited = new AudioClip("excited", 3);
-		jukebox.nervous = new AudioClip("nervous", 3);
-		jukebox.sad = new AudioClip("sad", 3);
-		jukebox.currentMusic = Music.Silence;
+		Jukebox jukebox = Example.MakeJukebox();
 		World.Run(0.1f);
 		return jukebox;
 	}
@@ -206,7 +199,7 @@ public class JobTests
 		World.Run(0.6f);
 		Assert.Equal("excited_intro", source.clip.name);
 		Assert.False(source.loop);
-		World.Run(2);
+		World.Run(8);
 		Assert.Equal("excited", source.clip.name);
 		Assert.True(source.loop && source.isPlaying);
 		Jukebox.PlayMusic(Music.Silence, 0.5f);
@@ -215,6 +208,6 @@ public class JobTests
 		Jukebox.PlaySadMusic(0);
 		World.Run(0.1f);
 		Assert.Equal("sad", source.clip.name);
-		Assert.Equal(17, Jukebox.TotalMusicLength());
+		Assert.Equal(240, Jukebox.TotalMusicLength());
 	}
 }

@@ -21,9 +21,9 @@ public class MoreRuleTests
 		Jukebox.EnterPlaylistMode(0);
 		World.Run(0.1f);
 		Assert.Equal("excited_intro", jukebox.audio.clip.name);
-		World.Run(2);
+		World.Run(8);
 		Assert.Equal("excited", jukebox.audio.clip.name);
-		World.Run(3);
+		World.Run(50);
 		Assert.Equal("nervous", jukebox.audio.clip.name);
 	}
 
