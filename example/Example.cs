@@ -48,11 +48,11 @@ public static class Example
 		if (talk.inConversation)
 		{
 			DialogueLane lane = talk.mainLane;
-			status += " | options: " + string.Join(" / ", lane.selectionBox.lines.Select((line, i) => (i == lane.selected ? "> " : "") + line.textMesh.text.Trim()));
+			status += " | options: " + string.Join(" / ", lane.selectionBox.lines.Select((line, i) => (i == lane.selected ? "> " : "") + line.textMesh.text.Replace("\n", " ").Trim()));
 			foreach (DialogueLane each in new[] { talk.mainLane, talk.secondLane })
 			{
 				DialogueBox box = each.boxes.LastOrDefault(b => b.lines.Count > 0);
-				status += " | " + each.player.name + ": " + (box == null ? "" : box.lines.Last().textMesh.text.Trim());
+				status += " | " + each.player.name + ": " + (box == null ? "" : box.lines.Last().textMesh.text.Replace("\n", " ").Trim());
 			}
 		}
 		return status;
@@ -61,7 +61,7 @@ public static class Example
 	static string Playing()
 	{
 		AudioSource source = Jukebox.singleton.audio;
-		return source.isPlaying ? source.clip.name : "none";
+		return source != null && source.isPlaying ? source.clip.name : "none";
 	}
 
 	public static GameObject Make(string name, Transform parent, float x, float y)

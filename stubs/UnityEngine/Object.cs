@@ -33,8 +33,6 @@ namespace UnityEngine
 		Transform ownTransform;
 		bool active = true;
 
-		public GameObject() : this("GameObject") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
