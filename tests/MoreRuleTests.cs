@@ -152,6 +152,8 @@ public class MoreRuleTests
 
 		player.SetCameraSize(7);
 		Assert.Equal(7, player.foregroundCam.orthographicSize);
+		player.SetCameraState(false);
+		Assert.False(player.playerCam.enabled || player.mainCam.transform.parent.gameObject.activeSelf);
 		player.Disable();
 		Assert.False(player.enabled || player.collider.enabled || player.mainCam.enabled || player.sprite.gameObject.activeSelf);
 		player.EnableForChat();
