@@ -27,6 +27,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = seconds;
 			Time.time += seconds;
+			List<Coroutine> resuming = coroutines.ToList();
 			foreach (MonoBehaviour behaviour in behaviours.ToList())
 				if (Runs(behaviour) && !behaviour.awoken)
 				{
@@ -43,7 +44,7 @@ namespace UnityEngine
 				Physics.CheckTriggers(controller);
 			foreach (MonoBehaviour behaviour in behaviours.ToList())
 				if (Runs(behaviour) && behaviour.started && behaviour.enabled) Call(behaviour, "Update", null);
-			foreach (Coroutine coroutine in coroutines.ToList())
+			foreach (Coroutine coroutine in resuming)
 				if (Runs(coroutine.owner)) coroutine.Step();
 				else coroutine.done = true;
 			coroutines.RemoveAll(c => c.done);
