@@ -126,6 +126,7 @@ public class Jukebox : MonoBehaviour {
 
 	public static void StopMusic(float fadeOutTime){
 		singleton.stop = true;
+		singleton.nextClip = null;
 		singleton.fadeTimer = new MELLARIATimer(fadeOutTime);
 		singleton.playlistMode = false;
 	}

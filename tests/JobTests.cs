@@ -210,4 +210,15 @@ public class JobTests
 		Assert.Equal("sad", source.clip.name);
 		Assert.Equal(240, Jukebox.TotalMusicLength());
 	}
+
+	[Fact]
+	public void StopMusicDropsATrackStillWaitingToStart()
+	{
+		AudioSource source = MakeJukebox().audio;
+		Jukebox.EnterPlaylistMode(0);
+		Jukebox.StopMusic(1);
+		World.Run(1.1f);
+		Assert.False(source.isPlaying);
+		Assert.Null(source.clip);
+	}
 }
