@@ -211,7 +211,7 @@ public static class Example
 		string[] table = {
 			"boy NULL NULL Silence -", "boy NULL NULL Silence chat", "boy EXCITED SUMMER_EXCITED ExcitedIntro -",
 			"girl NERVOUS SUMMER_NERVOUS1 Nervous chat", "girl NULL NULL Nervous -", "girl NULL NULL Silence chat",
-			"girl NULL NULL Nervous -", "girl BORED FALL_BORED Bored -", "girl NULL NULL Bored chat", "boy NULL NULL Bored -",
+			"girl NULL NULL Elated -", "girl BORED FALL_BORED Bored -", "girl NULL NULL Bored chat", "boy NULL NULL Bored -",
 			"boy DREAD WINTER_DREAD Nervous -", "boy NORMAL SUMMER_NORMAL Silence chat", "boy MELANCHOLY WINTER_SAD Sad -",
 			"girl RELIEF WINTER_RELIEF Silence -", "boy NULL NULL Sad -" };
 		for (int i = 0; i < table.Length; i++)

@@ -37,8 +37,9 @@ public class DialogueBox : BaseBehaviour {
 		int howManyLines = 0;
 		// Short strings stay on one line. Longer ones are split on spaces, and a break goes before
 		// any word that would push the running count past width, counting one extra per word for
-		// its space. Example: at 30 counted, a 20-letter word gives 50, which is over 45, so i
-		// steps back and that word starts the next line.
+		// its space; a word longer than width that starts a line stays on it. Example: at 30
+		// counted, a 20-letter word gives 50, which is over 45, so i steps back and that word
+		// starts the next line.
 		if(option.Length < width) {
 			line = option;
 			howManyLines = 1;
@@ -47,7 +48,7 @@ public class DialogueBox : BaseBehaviour {
 			int lengthUntilNewLine = 0;
 			int lastWord = 0;
 			for(int i = 0; i < words.Length; i++) {
-				if(lengthUntilNewLine + words[i].Length > width) {
+				if(lengthUntilNewLine > 0 && lengthUntilNewLine + words[i].Length > width) {
 					howManyLines++;
 					for(int j = lastWord; j < i; j++) {
 						line += words[j] + " ";

@@ -91,6 +91,7 @@ public class Jukebox : MonoBehaviour {
 
 	public static void PlayBoredMusic(float fadeOutTime){
 		singleton.nextClip = singleton.bored;
+		singleton.currentMusic = Music.Bored;
 		singleton.fadeTimer = new MELLARIATimer(fadeOutTime);
 		singleton.playlistMode = false;
 		singleton.stop = false;
@@ -98,6 +99,7 @@ public class Jukebox : MonoBehaviour {
 
 	public static void PlayElatedMusic(float fadeOutTime){
 		singleton.nextClip = singleton.elated;
+		singleton.currentMusic = Music.Elated;
 		singleton.fadeTimer = new MELLARIATimer(fadeOutTime);
 		singleton.playlistMode = false;
 		singleton.stop = false;
@@ -105,6 +107,7 @@ public class Jukebox : MonoBehaviour {
 
 	public static void PlayExcitedMusic(float fadeOutTime){
 		singleton.nextClip = singleton.excited_intro;
+		singleton.currentMusic = Music.ExcitedIntro;
 		singleton.fadeTimer = new MELLARIATimer(fadeOutTime);
 		singleton.playlistMode = false;
 		singleton.stop = false;
@@ -112,6 +115,7 @@ public class Jukebox : MonoBehaviour {
 
 	public static void PlayNervousMusic(float fadeOutTime){
 		singleton.nextClip = singleton.nervous;
+		singleton.currentMusic = Music.Nervous;
 		singleton.fadeTimer = new MELLARIATimer(fadeOutTime);
 		singleton.playlistMode = false;
 		singleton.stop = false;
@@ -119,6 +123,7 @@ public class Jukebox : MonoBehaviour {
 
 	public static void PlaySadMusic(float fadeOutTime){
 		singleton.nextClip = singleton.sad;
+		singleton.currentMusic = Music.Sad;
 		singleton.fadeTimer = new MELLARIATimer(fadeOutTime);
 		singleton.playlistMode = false;
 		singleton.stop = false;
@@ -127,6 +132,7 @@ public class Jukebox : MonoBehaviour {
 	public static void StopMusic(float fadeOutTime){
 		singleton.stop = true;
 		singleton.nextClip = null;
+		singleton.currentMusic = Music.Silence;
 		singleton.fadeTimer = new MELLARIATimer(fadeOutTime);
 		singleton.playlistMode = false;
 	}
@@ -134,6 +140,7 @@ public class Jukebox : MonoBehaviour {
 	public static void EnterPlaylistMode(float fadeOutTime){
 		singleton.playlistMode = true;
 		singleton.playlistIndex = 0;
+		singleton.currentMusic = Music.Silence;
 		singleton.nextClip = singleton.playlist [singleton.playlistIndex];
 		print(singleton.nextClip);
 		singleton.fadeTimer = new MELLARIATimer(fadeOutTime);

@@ -98,7 +98,7 @@ public class PlatformerControl : MonoBehaviour
       particles.transform.position = new Vector3(transform.position.x,
                                 transform.position.y + (transform.localScale.y * 0.5f),
                                 particles.transform.position.z);
-      Destroy(particles, 0.3f);
+      Destroy(particles.gameObject, 0.3f);
     }
     else if (!audio.isPlaying && bumpDelayTimer.IsDone() && (controller.collisionFlags & CollisionFlags.Sides) != 0)
     {
@@ -168,7 +168,7 @@ public class PlatformerControl : MonoBehaviour
     particles.transform.position = new Vector3(transform.position.x,
                               transform.position.y - (transform.localScale.y * 0.5f),
                               particles.transform.position.z);
-    Destroy(particles, 0.3f);
+    Destroy(particles.gameObject, 0.3f);
   }
 
   void AirDetectStateChange()

@@ -77,6 +77,8 @@ public class PlatformerControl3D : MonoBehaviour
 		}
 		if (input.Sign("Vertical") + lastWalkDirection == 0)
 			velocity -= transform.forward * Vector3.Dot(transform.forward, velocity);
+		if (input.Held("Vertical"))
+			lastWalkDirection = input.Sign("Vertical");
 		velocity += input.Sign("Vertical") * transform.forward * feel.airWalkSpeed * Time.deltaTime;
 		
 		if (input.Sign("Vertical") == 1)
@@ -136,6 +138,7 @@ public class PlatformerControl3D : MonoBehaviour
 		if (input.Pressed("Jump"))
 		{
 			velocity.y += feel.initialJumpForce;
+			feel.jumpBoostDelayTimer.Restart();
 			canJumpBoost = true;
 
 			BroadcastMessage("StartJump");

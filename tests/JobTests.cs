@@ -68,6 +68,11 @@ public class JobTests
 		Assert.Equal("AIR", player.stateMachine.currentState);
 		Assert.Contains("StartJump", recorder.heard);
 		Assert.True(body.transform.position.y > 1.5f);
+		Input.SetAxis("Jump", 0);
+		World.Run(1);
+		Input.SetAxis("Jump", 1);
+		World.Run(2 / 60f);
+		World.Near(8 - 1 - 30 / 60f, player.velocity.y, 0.01f); // no boost before the delay of a second jump
 	}
 
 	[Fact]
@@ -205,9 +210,15 @@ public class JobTests
 		Jukebox.PlayMusic(Music.Silence, 0.5f);
 		World.Run(0.6f);
 		Assert.False(source.isPlaying);
+		Jukebox.PlayMusic(Music.ExcitedIntro, 0);
+		World.Run(0.1f);
+		Assert.Equal("excited_intro", source.clip.name);
 		Jukebox.PlaySadMusic(0);
 		World.Run(0.1f);
 		Assert.Equal("sad", source.clip.name);
+		Jukebox.PlayMusic(Music.ExcitedIntro, 0);
+		World.Run(0.1f);
+		Assert.Equal("excited_intro", source.clip.name);
 		Assert.Equal(240, Jukebox.TotalMusicLength());
 	}
 

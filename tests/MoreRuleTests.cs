@@ -144,11 +144,15 @@ public class MoreRuleTests
 		Assert.Same(player.frames[2], player.sprite.renderer.material.mainTexture);
 
 		player.transform.position = new Vector3(10, 0.5f, 0);
+		player.dustParticles.gameObject.AddComponent<Recorder>();
 		Input.SetAxis("Jump", 1);
 		World.Run(0.2f);
 		Input.SetAxis("Jump", 0);
 		Assert.True(player.velocity.y < 0);
 		Assert.Same(player.bump, player.audio.clip);
+		Recorder bumpDust = Recorder.last;
+		World.Run(0.4f);
+		Assert.Null(bumpDust.GetComponent<Recorder>());
 
 		player.SetCameraSize(7);
 		Assert.Equal(7, player.foregroundCam.orthographicSize);

@@ -14,6 +14,7 @@ public class PlatformerControlTests
 		World.Near(0.5f, player.transform.position.y);
 		Assert.Equal(player.land, player.audio.clip);
 		Assert.Equal(2, Recorder.woken); // the prefab and the landing's dust
+		Assert.Null(Recorder.last.GetComponent<Recorder>()); // gone with its object after 0.3 s
 		float x = player.transform.position.x;
 		Input.SetAxis("Horizontal", 1);
 		World.Run(1);

@@ -21,6 +21,8 @@ public class RuleTests
 		Assert.Equal("Do you want to walk home together after \nschool today, or not? ", box.lines[1].textMesh.text);
 		Assert.Equal(2, box.lines[1].count);
 		World.Near(3 * 0.1531f + 3 * 0.04f, box.GetHeight(), 0.0001f);
+		box.AddDialogue("Hi " + new string('o', 50), false);
+		Assert.Equal("Hi \n" + new string('o', 50) + " ", box.lines[2].textMesh.text);
 		box.RepositionLines();
 		World.Near(box.GetHeight(), box.background.localScale.y, 0.0001f);
 	}

@@ -74,12 +74,13 @@ public static class World
 	}
 }
 
-/// <summary>Counts the copies that wake, and the messages its object receives.</summary>
+/// <summary>Counts the copies that wake, keeps the last, and the messages its object receives.</summary>
 public class Recorder : MonoBehaviour
 {
 	public static int woken;
+	public static Recorder last;
 	public System.Collections.Generic.List<string> heard = new System.Collections.Generic.List<string>();
-	void Awake() { woken++; }
+	void Awake() { woken++; last = this; }
 	void BumpSides() { heard.Add("BumpSides"); }
 	void TurnForward() { heard.Add("TurnForward"); }
 	void TurnBackwards() { heard.Add("TurnBackwards"); }
