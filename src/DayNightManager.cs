@@ -15,8 +15,8 @@ public class DayNightManager : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		foreach(DayNightMaterial equals in materials)
-			equals.TransitionColor(time);
+		foreach(DayNightMaterial mat in materials)
+			mat.TransitionColor(time);
 		
 		Camera.main.backgroundColor = materials[0].material.GetColor("_Color");
 	}
@@ -25,12 +25,12 @@ public class DayNightManager : MonoBehaviour {
 	void Update () {
 		if(isTransitioning){
 			if(!transitionTimer.IsDone()){
-				foreach(DayNightMaterial equals in materials){
-					equals.TransitionColor(Mathf.Lerp(prevTime, time, transitionTimer.PercentDone()));
+				foreach(DayNightMaterial mat in materials){
+					mat.TransitionColor(Mathf.Lerp(prevTime, time, transitionTimer.PercentDone()));
 				}
 			}else{
-				foreach(DayNightMaterial equals in materials)
-					equals.TransitionColor(time);
+				foreach(DayNightMaterial mat in materials)
+					mat.TransitionColor(time);
 				isTransitioning = false;
 			}
 			Camera.main.backgroundColor = materials[0].material.GetColor("_Color");

@@ -76,13 +76,13 @@ public class Jukebox : MonoBehaviour {
 		}
 	}
 
-	public static void PlayMusic(Music clip, float fadeOutTime) {
-		if (clip == Music.Silence) {
+	public static void PlayMusic(Music music, float fadeOutTime) {
+		if (music == Music.Silence) {
 			StopMusic (fadeOutTime);
 		}
-		else if (clip != singleton.currentMusic) {
-			singleton.currentMusic = clip;
-			singleton.nextClip = singleton.playlist [(int)clip];
+		else if (music != singleton.currentMusic) {
+			singleton.currentMusic = music;
+			singleton.nextClip = singleton.playlist [(int)music];
 			singleton.fadeTimer = new MELLARIATimer (fadeOutTime);
 			singleton.playlistMode = false;
 			singleton.stop = false;

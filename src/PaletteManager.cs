@@ -34,10 +34,10 @@ public class PaletteManager : Transitionable {
 	
 	void Update()
 	{
-		PlatformerControl boy = GameSceneHandler.Instance.currentPlayer;
-		boy.sprite.renderer.material.color = singleton.materials[boy.paletteIndex].material.color;
-		 boy = GameSceneHandler.Instance.otherPlayer;
-		boy.sprite.renderer.material.color = singleton.materials[boy.paletteIndex].material.color;
+		PlatformerControl player = GameSceneHandler.Instance.currentPlayer;
+		player.sprite.renderer.material.color = singleton.materials[player.paletteIndex].material.color;
+		 player = GameSceneHandler.Instance.otherPlayer;
+		player.sprite.renderer.material.color = singleton.materials[player.paletteIndex].material.color;
 	}
 	
 	public override void Transition(float delta)

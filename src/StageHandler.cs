@@ -325,9 +325,9 @@ public class StageHandler : MonoBehaviour
     public void PositionNextStage(Stage stage)
     {
         float stageFromBoundDistance = stage.transform.position.x - stage.leftBound.transform.position.x;
-        float stageToTopDistance = stage.floorLevelEnter.transform.position.y - currentStage.floorLevelExit.transform.position.y;
+        float floorLevelDistance = stage.floorLevelEnter.transform.position.y - currentStage.floorLevelExit.transform.position.y;
         stage.transform.position = new Vector3(currentStage.rightBound.transform.position.x + stageFromBoundDistance,
-                                               stage.transform.position.y - stageToTopDistance,
+                                               stage.transform.position.y - floorLevelDistance,
                                                stage.transform.position.z);
         stage.gameObject.SetActive(true);
 
