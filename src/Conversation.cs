@@ -97,8 +97,7 @@ public class Conversation : MonoBehaviour {
 			// A choice is accepted only when no slide or fade-in is running. The second lane gets
 			// a spacer as tall as the new player box so both columns stay level.
 			if (!fading && !mainLane.fadingIn && !secondLane.fadingIn && Input.GetKeyDown(KeyCode.Space) && mainLane.Select()) {
-				float height = mainLane.boxes[mainLane.boxes.Count-1].GetHeight();
-				secondLane.AddSpace(height);
+				secondLane.AddSpace(mainLane.boxes[mainLane.boxes.Count-1].GetHeight());
 				responseTimer.Reset();
 				respond = true;
 			}

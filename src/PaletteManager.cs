@@ -67,13 +67,13 @@ public class PaletteManager : Transitionable {
 	
 	public static void SetNextPalette(Palettes palette)
 	{
-		singleton.nextPalette = (Palettes)( palette );
+		singleton.nextPalette = palette;
 	}
 	
 	public static void SetPalettePair(Palettes cp, Palettes np)
 	{
-		singleton.curPalette = (Palettes)( cp );
-		singleton.nextPalette = (Palettes)( np );
+		singleton.curPalette = cp;
+		singleton.nextPalette = np;
 	}
 	
 	public static void GoToNextPalette()

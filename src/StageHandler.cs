@@ -125,14 +125,12 @@ public class StageHandler : MonoBehaviour
     {
         if (cameraLerping)
         {
-            Camera mainCam = currentControl.mainCam;
-
             // Linear blend: with startSize 5, targetSize 7 and a normalized time of 0.5, size is
             // 6; both cameras are kept at that size.
             float size = startSize + (cameraSizeTimer.GetNormalizedTime() * (targetSize - startSize));
 
             currentControl.playerCam.orthographicSize = size;
-            mainCam.orthographicSize = size;
+            currentControl.mainCam.orthographicSize = size;
 
             // The flag is cleared only when both ends are equal; otherwise the size keeps being
             // rewritten every frame.
