@@ -26,7 +26,7 @@ public class GameSceneHandler : BaseBehaviour {
 		Instance = this;
 		currentScene = scenes[0];
 
-		sceneFunctions = new VoidDelegate[15];
+		sceneFunctions = new VoidDelegate[(int)GameScene.Length];
 		sceneFunctions[(int)GameScene.SchoolMeeting] = School1;
 		sceneFunctions[(int)GameScene.BedroomPhoneChat] = BedRoomChat;
 		sceneFunctions[(int)GameScene.NervousWalkToSchool] = NervousWalk;

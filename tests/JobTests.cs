@@ -1,4 +1,4 @@
-// One test for each job in shared/JOBS.md, through the project's classes as the game joins them.
+// One test for each job the game offers, through the project's classes as the game joins them.
 using System.Linq;
 using UnityEngine;
 using Xunit;
